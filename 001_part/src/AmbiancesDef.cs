@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Needed for Unity to save and edit entries inline.
+/// </summary>
+[Serializable]
+public class SpecialColorDef
+{
+    public string id;
+    public Color color;
+    public Color colorAdd;
+    /// <summary>
+    /// HDR picker with alpha; channel values may exceed 1.
+    /// </summary>
+    [ColorUsage(true, true)] public Color colorEmission;
+    public Texture texture;
+}
+
+[CreateAssetMenu(fileName = "AmbiancesDef", menuName = "GuidedMissile/New Ambiances Def")]
+public class AmbiancesDef : ScriptableObject
+{
+    public List<AmbianceDef> ambiances;
+    public List<SpecialMatDef> specialsMatRef;
+}
