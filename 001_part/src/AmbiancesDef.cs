@@ -18,6 +18,20 @@ public class SpecialColorDef
     public Texture texture;
 }
 
+[Serializable]
+public class AmbianceDef
+{
+    public string id;
+    public List<SpecialColorDef> specialColors;
+}
+
+[Serializable]
+public class SpecialMatDef
+{
+    public string id;
+    public Material material;
+}
+
 [CreateAssetMenu(fileName = "AmbiancesDef", menuName = "GuidedMissile/New Ambiances Def")]
 public class AmbiancesDef : ScriptableObject
 {

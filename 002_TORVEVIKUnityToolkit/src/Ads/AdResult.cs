@@ -1,0 +1,11 @@
+namespace TORVEVIK.UnityToolkit.Ads
+{
+    public delegate void AdCallback(AdResult result);
+
+    public enum AdResult
+    {
+        Finished,
+        Skipped,
+        Failed
+    }
+}
