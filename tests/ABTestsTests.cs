@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using TORVEVIK.UnityToolkit.ABTests;
 using UnityEngine;
 using Xunit;
@@ -22,9 +23,9 @@ public class ABTestsTests
     }
 
     [Fact]
-    public void DrawGivesEachCohortItsSliceControlFirstAndNothingAbove()
+    public void DrawGivesEachCohortItsSliceControlFirstAndControlAbove()
     {
-        var names = new[] { "Control", "A", "B", "" };
+        var names = new[] { "Control", "A", "B", "Control" };
         var seen = new HashSet<string>();
         for (var seed = 0; seed < 60; seed++)
         {
@@ -33,7 +34,8 @@ public class ABTestsTests
             Assert.Equal(expected, ToolkitABCohortProvider.DrawRandomCohort(new System.Random(seed), Def(0.25f)));
             seen.Add(expected);
         }
-        Assert.Equal(4, seen.Count);
+        Assert.Equal(3, seen.Count);
+        Assert.Contains(Enumerable.Range(0, 60), seed => new System.Random(seed).NextDouble() > 0.75);
         Assert.Equal(new List<string> { "Control", "A", "B" }, ToolkitABCohortProvider.GetAvailableCohorts(Def(0.25f)));
     }
 

@@ -52,10 +52,36 @@ public class AdsTests
     {
         Monetization.isInitialized = false;
         var results = new List<AdResult>();
-        Controller("").ShowVideoAd(results.Add);
+        var notInitialized = Controller("");
+        notInitialized.ShowVideoAd(results.Add);
+        notInitialized.ShowRewardedAd(results.Add);
         new GameObject().AddComponent<AdsController>().ShowRewardedAd(results.Add);
+        Assert.False(notInitialized.RewardedVideoReady());
+        notInitialized.provider.ShowInterstitialAd(results.Add);
         EngineLoop.RunFrame(0.1f);
-        Assert.Equal(new[] { AdResult.Failed, AdResult.Failed }, results);
+        Assert.Equal(new[] { AdResult.Failed, AdResult.Failed, AdResult.Failed, AdResult.Failed }, results);
+    }
+
+    [Fact]
+    public void ReleaseBuildOnIosStartsTheSdkWithTheIosIdOutOfTestMode()
+    {
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        Debug.isDebugBuild = false;
+        try
+        {
+            var go = new GameObject();
+            go.SetActive(false);
+            var provider = go.AddComponent<UnityMonetV3AdsProvider>();
+            provider.androidGameId = "android";
+            provider.iosGameId = "ios";
+            go.SetActive(true);
+        }
+        finally
+        {
+            Application.platform = RuntimePlatform.Android;
+            Debug.isDebugBuild = true;
+        }
+        Assert.Equal(("ios", false), (Monetization.gameId, Monetization.testMode));
     }
 
     [Fact]

@@ -39,6 +39,7 @@ public class AudioTests
         manager.PlayMusic(first);
         EngineLoop.RunFrame(0.5f);
         Assert.Equal((1f, 0.5f), (first.volume, second.volume));
+        Assert.False(second.isPlaying);
         Assert.False(third.isPlaying);
         manager.StopCurrentMusic();
         Assert.False(first.isPlaying);

@@ -16,6 +16,7 @@ namespace TORVEVIK.UnityToolkit
 
         private AudioSource currentMusicSource;
         private IEnumerator crossFadeCoroutine;
+        private AudioSource fadingOutMusicSource;
 
         private void Awake()
         {
@@ -56,7 +57,8 @@ namespace TORVEVIK.UnityToolkit
 
         public void PlayMusic(AudioSource source)
         {
-            // Stopping a running crossfade first keeps it from changing volumes on the new source.
+            // Stopping a running crossfade first keeps it from changing volumes on the new source,
+            // and stops the track it was fading out.
             StopCrossFade();
             StopCurrentMusic();
 
@@ -71,12 +73,17 @@ namespace TORVEVIK.UnityToolkit
             {
                 StopCoroutine(crossFadeCoroutine);
                 crossFadeCoroutine = null;
+                if (fadingOutMusicSource)
+                {
+                    fadingOutMusicSource.Stop();
+                }
             }
         }
 
         public void CrossFadeMusic(AudioSource newSource, float duration)
         {
             StopCrossFade();
+            fadingOutMusicSource = currentMusicSource;
             crossFadeCoroutine = CrossFadeCoroutine(currentMusicSource, newSource, duration);
             // The new source becomes current right away, so calling StopCurrentMusic during the
             // fade stops the incoming track.

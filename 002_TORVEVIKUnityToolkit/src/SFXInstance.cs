@@ -16,7 +16,7 @@ namespace TORVEVIK.UnityToolkit
         /// </summary>
         public static readonly int[] majorScale = new int[] { 2, 2, 1, 2, 2, 2, 1 }; 
         public static readonly int[] majorScaleMirrored = new int[] { 2, 2, 1, 2, 2, 2, 1, -1, -2, -2, -2, -1, -2, -2 }; 
-        public static readonly int[] majorScaleLoop = new int[] { 2, 2, 1, 2, 2, 2, -13 };
+        public static readonly int[] majorScaleLoop = new int[] { 2, 2, 1, 2, 2, 2, -11 };
         public static readonly int[] test = new int[] { 2, 2, 1, -5, 0, 2, 2, 1, 2, -7 };
 
         private void Awake()

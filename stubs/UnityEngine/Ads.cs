@@ -46,9 +46,17 @@ namespace UnityEngine.Monetization
         /// </summary>
         public static bool isInitialized;
 
+        /// <summary>
+        /// What the last Initialize was given, read by the host.
+        /// </summary>
+        public static string gameId { get; private set; }
+        public static bool testMode { get; private set; }
+
         public static void Initialize(string gameId, bool testMode)
         {
             isInitialized = true;
+            Monetization.gameId = gameId;
+            Monetization.testMode = testMode;
         }
 
         public static bool IsReady(string placementId)

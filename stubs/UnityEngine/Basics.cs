@@ -91,6 +91,11 @@ namespace UnityEngine
 
     public static class Debug
     {
+        /// <summary>
+        /// Set by the host; true in a development build.
+        /// </summary>
+        public static bool isDebugBuild = true;
+
         public static void Log(object message)
         {
             Console.WriteLine(message);
@@ -120,6 +125,17 @@ namespace UnityEngine
         /// Set by the host.
         /// </summary>
         public static bool isEditor;
+
+        /// <summary>
+        /// Set by the host.
+        /// </summary>
+        public static RuntimePlatform platform = RuntimePlatform.Android;
+    }
+
+    public enum RuntimePlatform
+    {
+        Android,
+        IPhonePlayer
     }
 
     public static class Resources

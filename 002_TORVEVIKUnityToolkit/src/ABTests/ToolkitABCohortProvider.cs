@@ -73,11 +73,11 @@ namespace TORVEVIK.UnityToolkit.ABTests
         /// <summary>
         /// Each cohort, Control first, gets an equal slice of cohortPercentageChance. With 0.25 and
         /// two extra cohorts, values up to 0.25 give Control, up to 0.5 the first, up to 0.75 the
-        /// second, and above that the result stays empty.
+        /// second, and above that Control again, so a draw never gives an empty cohort.
         /// </summary>
         public static string DrawRandomCohort(Random rand, ABCohortsDef def)
         {
-            var cohort = string.Empty;
+            var cohort = ControlCohortName;
             var allCohorts = GetAvailableCohorts(def);
             var val = rand.NextDouble();
 

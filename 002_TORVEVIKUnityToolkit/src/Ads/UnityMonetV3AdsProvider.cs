@@ -27,11 +27,12 @@ namespace TORVEVIK.UnityToolkit.Ads
             if (Monetization.isSupported)
             {
                 var initCalled = false;
-                // Only the Android game id is used to initialize, so iosGameId alone never starts
-                // the SDK or loads a banner. The second argument turns on test mode.
-                if (!string.IsNullOrEmpty(androidGameId))
+                // The game id of the platform the game runs on starts the SDK, in test mode only
+                // in development builds.
+                var gameId = Application.platform == RuntimePlatform.IPhonePlayer ? iosGameId : androidGameId;
+                if (!string.IsNullOrEmpty(gameId))
                 {
-                    Monetization.Initialize(androidGameId, true);
+                    Monetization.Initialize(gameId, Debug.isDebugBuild);
                     initCalled = true;
                 }
 
@@ -77,12 +78,9 @@ namespace TORVEVIK.UnityToolkit.Ads
             ConvertCallback(result, interstitialCallback);
         }
 
-        /// <summary>
-        /// Always reports ready, so AdsController never sends an early Failed for rewarded ads.
-        /// </summary>
         public override bool RewardedReady()
         {
-            return true;
+            return Monetization.IsReady(rewardedPlacementId);
         }
 
         public override void ShowRewardedAd(AdCallback callback)
@@ -101,9 +99,14 @@ namespace TORVEVIK.UnityToolkit.Ads
             var callbacks = new ShowAdCallbacks();
             callbacks.finishCallback = finishCallback;
 
-            // The as cast gives null when the content is not a ShowAdPlacementContent, and Show is
-            // then called on it anyway.
+            // The as cast gives null when the content is missing or not a ShowAdPlacementContent,
+            // and the ad then ends in Failed.
             var ad = Monetization.GetPlacementContent(placementId) as ShowAdPlacementContent;
+            if (ad == null)
+            {
+                finishCallback(UnityEngine.Monetization.ShowResult.Failed);
+                return;
+            }
             ad.Show(callbacks);
         }
 
