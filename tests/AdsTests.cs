@@ -7,12 +7,13 @@ using Xunit;
 
 public class AdsTests
 {
-    private static AdsController Controller(string gameId, string bannerPlacementId = "banner")
+    private static AdsController Controller(string gameId, string bannerPlacementId = "banner", string iosGameId = "")
     {
         var go = new GameObject();
         go.SetActive(false);
         var provider = go.AddComponent<UnityMonetV3AdsProvider>();
         provider.androidGameId = gameId;
+        provider.iosGameId = iosGameId;
         provider.bannerPlacementId = bannerPlacementId;
         var controller = go.AddComponent<AdsController>();
         controller.provider = provider;
@@ -69,12 +70,7 @@ public class AdsTests
         Debug.isDebugBuild = false;
         try
         {
-            var go = new GameObject();
-            go.SetActive(false);
-            var provider = go.AddComponent<UnityMonetV3AdsProvider>();
-            provider.androidGameId = "android";
-            provider.iosGameId = "ios";
-            go.SetActive(true);
+            Controller("android", iosGameId: "ios");
         }
         finally
         {
