@@ -24,11 +24,10 @@ namespace TORVEVIK.UnityToolkit.ABTests
             var res = true;
             if (useCache)
             {
-                var res2 = GetCachedValue(id);
-                if (res2 != null)
+                var cachedValue = GetCachedValue(id);
+                if (cachedValue != null)
                 {
-                    res = res2.Value;
-                    return res;
+                    return cachedValue.Value;
                 }
             }
 
