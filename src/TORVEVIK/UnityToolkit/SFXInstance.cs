@@ -55,13 +55,11 @@ namespace TORVEVIK.UnityToolkit
         {
             // 12 semi-ton = 1 fois plus aigü (2 fois)
             var totalSemitones = 0;
-            var scaleIndex = 0;
             // Sums the first count steps, wrapping around the table. With majorScale and a count
             // of 8, the sum is 12 plus 2, which is 14.
             for (int i = 0; i < count; i++)
             {
-                totalSemitones += scale[scaleIndex % scale.Length];
-                scaleIndex++;
+                totalSemitones += scale[i % scale.Length];
             }
             RisingPitchShiftingSemiTone(totalSemitones);
         }
