@@ -21,7 +21,6 @@ namespace TORVEVIK.UnityToolkit.ABTests
 
         public bool IsFeatureActive(string id, bool useCache = true)
         {
-            var res = true;
             if (useCache)
             {
                 var cachedValue = GetCachedValue(id);
@@ -31,7 +30,7 @@ namespace TORVEVIK.UnityToolkit.ABTests
                 }
             }
 
-            res = CheckFeatureActiveInternal(id);
+            var res = CheckFeatureActiveInternal(id);
 
             if (useCache)
             {
